@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class ValoriStatici : MonoBehaviour
+{
+    static int NumeroEsercizio;    
+    static int intPar1;     //variabile ad uso generico da passare alle altre scene come parametro
+    static int intPar2;     //variabile ad uso generico da passare alle altre scene come parametro
+    static string strPar1;  //variabile ad uso generico da passare alle altre scene come parametro
+    static string strPar2;  //variabile ad uso generico da passare alle altre scene come parametro
+
+    public static void SetNumeroEsercizio(int QualeEsercizio)
+    {
+        NumeroEsercizio = QualeEsercizio;
+    }
+    public static int GetNumeroEsercizio()
+    {
+        return NumeroEsercizio;
+    }
+    public static void SetIntPar1(int valore)
+    {
+        intPar1 = valore;
+    }
+    public static int GetIntPar1()
+    {
+        return intPar1;
+    }
+    public static void SetIntPar2(int valore)
+    {
+        intPar2 = valore;
+    }
+    public static int GetIntPar2()
+    {
+        return intPar2;
+    }
+    public static void SetStrPar1(string stringa)
+    {
+        strPar1 = stringa;
+    }
+    public static string GetStrPar1()
+    {
+        return strPar1;
+    }
+    public static void SetStrPar2(string stringa)
+    {
+        strPar2 = stringa;
+    }
+    public static string GetStrPar2()
+    {
+        return strPar2;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class SvuotaTmp : MonoBehaviour
+{
+    private void Start()
+    {
+        GestoreCartelle.EliminaFileTemporanei();
+    }
+}
