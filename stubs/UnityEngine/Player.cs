@@ -59,7 +59,7 @@ namespace UnityEngine
                     Chiama(mb, "Update");
                 }
             }
-            foreach (Routine r in routine.ToList().Where(r => !r.fineFotogramma && fotogramma > r.dopoFotogramma && Time.time >= r.finoA))
+            foreach (Routine r in routine.ToList().Where(r => !r.fineFotogramma && fotogramma > r.dopoFotogramma && Time.time + 0.0001f >= r.finoA))
             {
                 Avanza(r);
             }

@@ -113,6 +113,17 @@ namespace iTextSharp.text
                 {
                     riga = prova;
                 }
+                // Una parola più larga della colonna va a capo tra una lettera e l'altra
+                while (riga.Length > 1 && Misura(riga, font) > larghezza)
+                {
+                    int lettere = riga.Length - 1;
+                    while (lettere > 1 && Misura(riga.Substring(0, lettere), font) > larghezza)
+                    {
+                        lettere--;
+                    }
+                    righe.Add(riga.Substring(0, lettere));
+                    riga = riga.Substring(lettere);
+                }
             }
             righe.Add(riga);
             return righe;
