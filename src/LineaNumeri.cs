@@ -616,6 +616,7 @@ public class LineaNumeri : MonoBehaviour
                 PulsanteElimina.interactable = false;
                 StartCoroutine(AttivaAvanti());
                 MioInputNumerico.CasellaTestoColoraEsatto();
+                QualeStep++;
                 CompletaConsegna();
                 AggiungiRecordReport();
                 if (RileggiOperazione)
@@ -656,7 +657,7 @@ public class LineaNumeri : MonoBehaviour
                 ReportCorrente.Parametro1 = StringaTradotta("lineanumeri_option_massimo");
                 break;
             case Scaffolding.MEDIO:    
-                ReportCorrente.Parametro1 = StringaTradotta("lineanumeri_option_massimo");
+                ReportCorrente.Parametro1 = StringaTradotta("lineanumeri_option_medio");
                 break;
             case Scaffolding.MINIMO:
                 ReportCorrente.Parametro1 = StringaTradotta("lineanumeri_option_minimo");
