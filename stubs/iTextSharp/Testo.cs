@@ -22,13 +22,12 @@ namespace iTextSharp.text
 
     public static class Element
     {
-        public const int ALIGN_LEFT = 0;
         public const int ALIGN_CENTER = 1;
     }
 
     public class BaseColor
     {
-        public static readonly BaseColor BLACK = new BaseColor(0, 0, 0);
+        internal static readonly BaseColor BLACK = new BaseColor(0, 0, 0);
         public static readonly BaseColor RED = new BaseColor(255, 0, 0);
         public static readonly BaseColor DARK_GRAY = new BaseColor(64, 64, 64);
         internal readonly byte R, G, B;
