@@ -551,7 +551,7 @@ public class LineaNumeri : MonoBehaviour
                 else
                 {
                     MioEsattoErrato.Errato();
-                    ReportCorrente.DescrErrori += ErrConfNum + SPAZIO + UltimoNumeroCliccato.ToString().Trim() + ".";
+                    ReportCorrente.DescrErrori += StringaErrore(3, UltimoNumeroCliccato);
                     NumeroErroriEsercizio++;
 
                     StartCoroutine(LampeggiaPosizioneEsatta(NumeroAtteso, false, true));
