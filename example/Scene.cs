@@ -115,6 +115,7 @@ public static class Scene
             .Con("PannelloTastiera", tastiera)
             .Con("inputFieldCifre", campo)
             .Con("numeroCifreDaUtilizzare", 2);
+        campo.onValueChanged.AddListener(testo => input.GetComponent<InputNumerico>().CasellaTestoBianca());
 
         GameObject esattoErrato = Crea("EsattoErrato", null, typeof(EsattoErrato));
         Crea("Faccina", esattoErrato.transform, typeof(Image));

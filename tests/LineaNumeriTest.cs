@@ -87,6 +87,7 @@ public class LineaNumeriTest : Partita
         Assert.Equal("Bravo! Clicca su Avanti per un nuovo esercizio.", Testo("Consegna"));
         Assert.True(Componente<Button>("Avanti").interactable);
         Assert.False(Componente<Button>("Conferma").interactable);
+        Assert.Equal(Colori.coloreEsatto, Componente<TMPro.TMP_InputField>("CampoRisultato").image.color);
         Assert.DoesNotContain("suono: esatto", Uscita);
         string detto = Uscita.Split('\n').Last(r => r.StartsWith("voce")).Split(new[] { ": " }, 2, System.StringSplitOptions.None)[1].Trim();
         Assert.Contains(detto, Enumerable.Range(1, 11).Select(i => LocalisationManager.instance.GetLocalisedValue("feedback_frasi_caso" + i)));
@@ -287,6 +288,7 @@ public class LineaNumeriTest : Partita
         Esegui("clic Conferma");
         Assert.Contains("suono: errato", Uscita);
         Assert.Equal("4", Testo("ContErrati"));
+        Assert.Equal(Colori.coloreErrato, Componente<TMPro.TMP_InputField>("CampoRisultato").image.color);
         Esegui("clic Elimina");
         ScriviConTastiera(risultato);
         Esegui("clic Conferma", "clic Stampa", "clic Stampa");
@@ -295,7 +297,7 @@ public class LineaNumeriTest : Partita
         string report = TestoPdf(Report(1));
         Assert.Contains("Esatti 1 - Errati 4", report);
         Assert.Contains("Clic su " + sbagliato + " per posizionare Toby. - Clic su " + (primo - 1) + " invece che su " + (primo + 1) + ".", report);
-        Assert.Contains("Conferma dopo il salto su " + (secondo == 1 ? primo - 1 : risultato - 1) + ".", report);
+        Assert.Contains(". - Conferma dopo il salto su " + (secondo == 1 ? primo - 1 : risultato - 1) + ".", report);
         Assert.Contains("Risultato sbagliato: " + (risultato + 1) + ".", report);
     }
 

@@ -128,12 +128,19 @@ namespace TMPro
         int limite;
 
         public bool readOnly { get; set; }
+        public UnityEvent<string> onValueChanged { get; } = new UnityEvent<string>();
 
-        // Un limite di caratteri tronca il testo
+        // Un limite di caratteri tronca il testo; un testo diverso avvisa gli ascoltatori
         public string text
         {
             get => testo;
-            set => testo = limite > 0 && (value ?? "").Length > limite ? value.Substring(0, limite) : value ?? "";
+            set
+            {
+                string nuovo = limite > 0 && (value ?? "").Length > limite ? value.Substring(0, limite) : value ?? "";
+                if (testo == nuovo) return;
+                testo = nuovo;
+                onValueChanged.Invoke(testo);
+            }
         }
 
         public int characterLimit
