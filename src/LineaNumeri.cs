@@ -86,6 +86,7 @@ public class LineaNumeri : MonoBehaviour
     private bool tobySistemato;
     private bool ditoSistemato;
     private bool LampeggiaCerchio;
+    private Coroutine CerchioLampeggiante;
     //Localization
     private LocalisationManager MioLocalisationManager;
     private string LinguaInUso;
@@ -244,7 +245,7 @@ public class LineaNumeri : MonoBehaviour
     private IEnumerator AttesaIniziale()
     {
         // Attesa da parte del fragment shader per recepire mouse
-        yield return 0.5f;
+        yield return new WaitForSeconds(0.5f);
         GeneraEsercizio();
     }
 
@@ -452,12 +453,14 @@ public class LineaNumeri : MonoBehaviour
             if (SeAddizione && (QualePulsante < Num1))
             {
                 LampeggiaCerchio = true;
-                StartCoroutine(LampeggiaCerchioPiu());
+                if (CerchioLampeggiante != null) StopCoroutine(CerchioLampeggiante);
+                CerchioLampeggiante = StartCoroutine(LampeggiaCerchioPiu());
             }
             if (!SeAddizione && (QualePulsante > Num1))
             {
                 LampeggiaCerchio = true;
-                StartCoroutine(LampeggiaCerchioMeno());
+                if (CerchioLampeggiante != null) StopCoroutine(CerchioLampeggiante);
+                CerchioLampeggiante = StartCoroutine(LampeggiaCerchioMeno());
             }
             RecuperaNumeroAtteso(true);
         }
@@ -668,8 +671,6 @@ public class LineaNumeri : MonoBehaviour
             default:
                 break;
         }
-
-        ReportCorrente.NumeroErrori = NumeroErroriEsercizio.ToString();
 
         ListaReport.Add(new ReportEsercizio());
         ListaReport[ListaReport.Count - 1].Parametro1 = ReportCorrente.Parametro1;

@@ -49,7 +49,7 @@ public class DisegnaLinee : MonoBehaviour
     {
         if(Rettangolo != null)
         {
-            Destroy(Rettangolo);
+            Destroy(Rettangolo.gameObject);
         }
     }
 
@@ -59,7 +59,7 @@ public class DisegnaLinee : MonoBehaviour
         {
             for(int i=Righe.Length-1; i>=0; i--)
             {
-                Destroy(Righe[i]);
+                Destroy(Righe[i].gameObject);
             }
         }
 
@@ -67,7 +67,7 @@ public class DisegnaLinee : MonoBehaviour
         {
             for(int i = Colonne.Length - 1; i >= 0; i--)
             {
-                Destroy(Colonne[i]);
+                Destroy(Colonne[i].gameObject);
             }
         }
     }
@@ -119,8 +119,8 @@ public class DisegnaLinee : MonoBehaviour
 
             LineRenderer laColonna = Instantiate<LineRenderer>(miaLinea);
             laColonna.startWidth = 0.05F;
-            laColonna.startColor = Color.gray;
-            laColonna.endColor = Color.gray;
+            laColonna.startColor = Colore;
+            laColonna.endColor = Colore;
             laColonna.positionCount = 2;
             laColonna.SetPosition(0, Inizio);
             laColonna.SetPosition(1, Fine);

@@ -100,6 +100,7 @@ public class InputNumerico : MonoBehaviour
     public void LampeggiaCasella()
     {
         ContinuaLampeggiare = true;
+        StopAllCoroutines();
         StartCoroutine(ieLampeggia());
     }
 

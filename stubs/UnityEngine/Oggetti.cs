@@ -164,6 +164,10 @@ namespace UnityEngine
         internal bool avviato;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Player.AvviaCoroutine(this, routine);
+
+        public void StopCoroutine(Coroutine routine) => Player.FermaCoroutine(this, routine);
+
+        public void StopAllCoroutines() => Player.FermaCoroutine(this, null);
     }
 
     public class Coroutine { }

@@ -19,6 +19,7 @@ namespace UnityEngine
             public float finoA;
             public int dopoFotogramma;
             public bool fineFotogramma;
+            public Coroutine maniglia;
         }
 
         static readonly List<GameObject> oggetti = new List<GameObject>();
@@ -317,18 +318,22 @@ namespace UnityEngine
 
         internal static Coroutine AvviaCoroutine(MonoBehaviour mb, IEnumerator passi)
         {
-            Routine r = new Routine { proprietario = mb, passi = passi };
+            Routine r = new Routine { proprietario = mb, passi = passi, maniglia = new Coroutine() };
             routine.Add(r);
             Avanza(r);
-            return new Coroutine();
+            return r.maniglia;
         }
+
+        // Senza maniglia si fermano tutte le coroutine del comportamento
+        internal static void FermaCoroutine(MonoBehaviour mb, Coroutine maniglia) =>
+            routine.RemoveAll(r => r.proprietario == mb && (maniglia == null || r.maniglia == maniglia));
 
         static void Avanza(Routine r)
         {
             bool continua = false;
             try
             {
-                continua = r.proprietario && r.proprietario.gameObject.activeInHierarchy && r.passi.MoveNext();
+                continua = routine.Contains(r) && r.proprietario && r.proprietario.gameObject.activeInHierarchy && r.passi.MoveNext();
             }
             catch (Exception e)
             {

@@ -286,6 +286,8 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
+
+        public void Release() { }
     }
 
     public static class Graphics

@@ -31,6 +31,8 @@ public class CursorePersonalizzato : MonoBehaviour
         Texture2D textureResized = new Texture2D(NuovaDimensione, NuovaDimensione);
         textureResized.ReadPixels(new Rect(0, 0, NuovaDimensione, NuovaDimensione), 0, 0);
         textureResized.Apply();
+        RenderTexture.active = null;
+        renderTexture.Release();
 
         // Restituisce la nuova texture
         return textureResized;

@@ -139,6 +139,7 @@ public class StampaReport : MonoBehaviour
         catch (Exception Errore)
         {
             Debug.Log(Errore.ToString());
+            throw;
         }
         
         MioPdf.Open();
