@@ -30,11 +30,15 @@ public class Comandi
                 Scrivi(argomento);
                 break;
             case "valore":
-                Valore(argomento.Split(' '));
+                Valore(argomento.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                 break;
             case "attendi":
-                Assesta(float.Parse(argomento, CultureInfo.InvariantCulture));
-                return;
+                if (float.TryParse(argomento, NumberStyles.Float, CultureInfo.InvariantCulture, out float secondi))
+                {
+                    Assesta(secondi);
+                    return;
+                }
+                goto default;
             default:
                 Console.WriteLine("comandi: clic <nome>, scrivi <testo>, valore <nome> <n>, attendi <secondi>");
                 return;
@@ -90,7 +94,11 @@ public class Comandi
         GameObject oggetto = GameObject.Find(nomeValore[0]);
         Slider cursore = oggetto ? oggetto.GetComponent<Slider>() : null;
         TMP_Dropdown tendina = oggetto ? oggetto.GetComponent<TMP_Dropdown>() : null;
-        float valore = float.Parse(nomeValore[1], CultureInfo.InvariantCulture);
+        if (nomeValore.Length != 2 || !float.TryParse(nomeValore[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float valore))
+        {
+            Console.WriteLine("valore <nome> <n>");
+            return;
+        }
         Player.Deliver(() =>
         {
             if (cursore)
