@@ -111,7 +111,7 @@ public class BackgroundLoader : MonoBehaviour
         }
 
         nomeSfondoCorrente = backgroundNameID;
-        GameObject backgroundString = Instantiate(dizionarioSfondi[backgroundNameID], this.transform);
+        Instantiate(dizionarioSfondi[backgroundNameID], this.transform);
     }
 
     #endregion

@@ -29,8 +29,7 @@ public class Toby : MonoBehaviour
         {
             string nomeCanvas = "StepLinea" + i.ToString().Trim();
 
-            GameObject o = panelLineeVerticali.transform.Find(nomeCanvas).gameObject;
-            Posizioni[i] = o;
+            Posizioni[i] = panelLineeVerticali.transform.Find(nomeCanvas).gameObject;
         }
     }
 

@@ -177,8 +177,7 @@ public class EsattoErrato : MonoBehaviour
         }        
         Texture2D texture = new Texture2D(2, 2);
         if (!texture.LoadImage(bytes)) return;
-        Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), texture.width);
-        daRimpiazzare = newSprite;
+        daRimpiazzare = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), texture.width);
     }
     
     public int GetConteggioEsatti()

@@ -43,8 +43,8 @@ public class CatturaSchermo : MonoBehaviour
 
         //calcola punto basso-sinistra all'interno dell'oggetto
         Vector2 puntoMedio = mioRectTransform.transform.position;
-        float CoordinataX = (float) (puntoMedio.x - (LarghezzaOggetto / 2));
-        float CoordinataY = (float) (puntoMedio.y - (AltezzaOggetto / 2));
+        float CoordinataX = puntoMedio.x - (LarghezzaOggetto / 2);
+        float CoordinataY = puntoMedio.y - (AltezzaOggetto / 2);
 
         //clone schermata
         Texture2D Screenshot = new Texture2D(LarghezzaOggetto, AltezzaOggetto, TextureFormat.RGB24, false);

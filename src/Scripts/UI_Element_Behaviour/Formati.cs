@@ -10,11 +10,9 @@ public class Formati
         Secondi = Secondi % 60;
         if (Minuti >0)
         {
-            var temp =Minuti.ToString().Trim();
-            StringaOut += temp +"\'" + "   ";
+            StringaOut += Minuti.ToString().Trim() +"\'" + "   ";
         } 
-        var temp2 =Secondi.ToString("00").Trim();
-        StringaOut += temp2 +"\"";
+        StringaOut += Secondi.ToString("00").Trim() +"\"";
         return StringaOut;
     }
 
@@ -29,13 +27,10 @@ public class Formati
         Secondi = Secondi % 60;
         if (Minuti >0)
         {
-            var temp =Minuti.ToString().Trim();
-            StringaOut += temp +"\'" + "   ";
+            StringaOut += Minuti.ToString().Trim() +"\'" + "   ";
         } 
-        var temp2 =Secondi.ToString("00").Trim();
-        StringaOut += temp2 +"\"" + "   ";
-        var temp3 =Centesimi.ToString("00").Trim();
-        StringaOut += temp3 +"c";
+        StringaOut += Secondi.ToString("00").Trim() +"\"" + "   ";
+        StringaOut += Centesimi.ToString("00").Trim() +"c";
         return StringaOut;
     }
 

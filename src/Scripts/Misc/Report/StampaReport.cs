@@ -167,8 +167,7 @@ public class StampaReport : MonoBehaviour
     // Restituisce la stringa tradotta in base alla localizzazione
     private string StringaTradotta(string key)
     {
-        string valueLocalized = LocalisationManager.instance.GetLocalisedValue(key);
-        return valueLocalized;
+        return LocalisationManager.instance.GetLocalisedValue(key);
     }
 
     private void InserisciRighe()
