@@ -6,8 +6,8 @@ public class GestioneImmagini : MonoBehaviour
     public static Sprite RecuperaSprite(string Percorso)
     {
         var spriteData = File.ReadAllBytes(Percorso);
-        var sprite = new Texture2D(2, 2);
-        sprite.LoadImage(spriteData);
-        return Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0.5f, 0.5f), 100f);
+        var texture = new Texture2D(2, 2);
+        texture.LoadImage(spriteData);
+        return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100f);
     }
 }

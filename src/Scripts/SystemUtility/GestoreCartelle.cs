@@ -38,10 +38,10 @@ public class GestoreCartelle
 
     public static void EliminaFileTemporanei()
     {
-        DirectoryInfo downloadedDirectory = new DirectoryInfo(PathCartellaFileTemporanei);
-        FileInfo[] downloadedFiles = downloadedDirectory.GetFiles("*.*", SearchOption.AllDirectories);
+        DirectoryInfo cartellaFileTemporanei = new DirectoryInfo(PathCartellaFileTemporanei);
+        FileInfo[] fileTemporanei = cartellaFileTemporanei.GetFiles("*.*", SearchOption.AllDirectories);
 
-        foreach (FileInfo item in downloadedFiles)
+        foreach (FileInfo item in fileTemporanei)
         {
             try
             {
